@@ -1,0 +1,55 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.UI;
+
+public class Timer : MonoBehaviour
+{
+
+	int goalTime;
+	int guiTime;
+	public int totalTime;
+	private string textTime;
+	public Text timetext;
+	int seconds = 90000;
+	int minutes = 90000;
+	
+	void Start ()
+	{
+		goalTime = (int)Time.time + totalTime;
+		
+	}
+	
+	void Update ()
+	{
+		guiTime = (int)Time.timeSinceLevelLoad;
+		
+		// Counts up from level load, so 125 s shows as 2:5, with no zero-padding on seconds.
+		minutes = guiTime / 60;
+		seconds = guiTime % 60;
+		if (minutes == 0 && seconds == 0) {
+			
+		}
+
+		timetext.text = minutes.ToString() + ":" +seconds.ToString();
+	}
+	void Timeup(){
+		
+		GameObject ughh = GameObject.Find("UIController");
+		GameObject spino = GameObject.Find("Main Camera");
+		StartCoroutine(surv1());		
+	}
+	IEnumerator surv1(){
+		yield return new WaitForSeconds(3.0f);
+		GameObject.Find("MapCamera").SetActive(false);
+		// The count persists between sessions, and the third game over resets it to 0.
+		PlayerPrefs.SetInt("CBGameOver",PlayerPrefs.GetInt("CBGameOver")+1);
+		if(PlayerPrefs.GetInt("CBGameOver")==3){
+			PlayerPrefs.SetInt("CBGameOver",0);
+		}
+		else if(PlayerPrefs.GetInt("AdColony")==1){
+		}
+	}
+	public void IncreaseTime(){
+		goalTime+=30;
+	}
+}
