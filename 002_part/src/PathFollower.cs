@@ -68,7 +68,14 @@ public class PathFollower : MonoBehaviour
         target = point_to_follow.GetComponent<FollowVertMid> ()._WpointsLeft [0];
 
         if (transform.name == ("Trainer (1)")) {
+            StartCoroutine ("Generate_Coins");
+            StartCoroutine ("Generate_Hurdles");
         }
+    }
+
+    void LoadAgain ()
+    {
+        Application.LoadLevel (Application.loadedLevel);
     }
 
     void OnCollisionEnter (Collision col)
@@ -133,9 +140,9 @@ public class PathFollower : MonoBehaviour
         if (this.transform.name == ("Trainer (1)")) {
             int temp_Coin_Pos = 0;
             boolCoin = UnityEngine.Random.Range (0, 2);
-            // Skipped when fewer than 380 waypoints remain, because the row reaches index wps +
+            // Skipped when fewer than 438 waypoints remain, because the row reaches index wps +
             // 437.
-            if (wps < point_to_follow.GetComponent<FollowVertMid> ()._WpointsLeft.Length - 380) {
+            if (wps < point_to_follow.GetComponent<FollowVertMid> ()._WpointsLeft.Length - 437) {
                 temp_Coin_Pos = wps + 380;
                 if (wps > coin_count) {
                     coin_count = 0;
@@ -167,7 +174,8 @@ public class PathFollower : MonoBehaviour
         if (this.transform.name == ("Trainer (1)")) {
             int temp_Hurdle_Pos = 0;
             boolHurdle = UnityEngine.Random.Range (0, 2);
-            if (wps < point_to_follow.GetComponent<FollowVertMid> ()._WpointsLeft.Length - 600) {
+            // The second hurdle of the row stands at index wps + 900.
+            if (wps < point_to_follow.GetComponent<FollowVertMid> ()._WpointsLeft.Length - 900) {
                 temp_Hurdle_Pos = wps + 600;
                 if (wps > hurdle_count) {
                     hurdle_count = 0;

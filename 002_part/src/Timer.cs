@@ -23,14 +23,14 @@ public class Timer : MonoBehaviour
 	{
 		guiTime = (int)Time.timeSinceLevelLoad;
 		
-		// Counts up from level load, so 125 s shows as 2:5, with no zero-padding on seconds.
+		// Counts up from level load, so 125 s shows as 2:05.
 		minutes = guiTime / 60;
 		seconds = guiTime % 60;
 		if (minutes == 0 && seconds == 0) {
 			
 		}
 
-		timetext.text = minutes.ToString() + ":" +seconds.ToString();
+		timetext.text = minutes.ToString() + ":" +seconds.ToString("00");
 	}
 	void Timeup(){
 		

@@ -48,6 +48,13 @@ public class UIManager : MonoBehaviour
         PlayerPrefs.SetInt ("hurdles", 0);
     }
 
+    void Update ()
+    {
+        _score.text = PlayerPrefs.GetInt ("score").ToString ();
+        _coins.text = PlayerPrefs.GetInt ("coins").ToString ();
+        _hurdles.text = PlayerPrefs.GetInt ("hurdles").ToString ();
+    }
+
     public void Switch_Lane_To_Right ()
     {
         _switcherValue = false;
@@ -227,8 +234,7 @@ public class UIManager : MonoBehaviour
         // and ad fire only once per run.
         if (!_goBlock) {
             _GO.SetActive (true);
-            // Elapsed time is split for display; 125 seconds shows as "2:5", because seconds are
-            // not zero-padded.
+            // Elapsed time is split for display; 125 seconds shows as "2:05".
             int _temp = (int)Time.timeSinceLevelLoad;
             int min = (_temp / 60);
             int sec = _temp % 60;
@@ -241,7 +247,7 @@ public class UIManager : MonoBehaviour
                 if (PlayerPrefs.GetInt ("UnlockedLevel") == PlayerPrefs.GetInt ("CurentLevels")) {
                     PlayerPrefs.SetInt ("UnlockedLevel", PlayerPrefs.GetInt ("UnlockedLevel") + 1);
                 }
-                _GO.transform.GetChild (0).GetChild (0).GetComponent<Text> ().text = min.ToString () + ":" + sec.ToString ();
+                _GO.transform.GetChild (0).GetChild (0).GetComponent<Text> ().text = min.ToString () + ":" + sec.ToString ("00");
                 _GO.transform.GetChild (0).GetChild (1).GetComponent<Text> ().text = PlayerPrefs.GetInt ("score").ToString ();
                 _TSI.SetActive (false);
                 // ACU steps through 0, 1, 2, 3 and wraps back to 0 after each finished run.
@@ -257,7 +263,7 @@ public class UIManager : MonoBehaviour
             } else if (PlayerPrefs.GetInt ("GameOver_Condition") == 2) {
                 AdMediator.showInterstitial();
                 _GO.transform.GetChild (1).gameObject.SetActive (true);
-                _GO.transform.GetChild (1).GetChild (0).GetComponent<Text> ().text = min.ToString () + ":" + sec.ToString ();
+                _GO.transform.GetChild (1).GetChild (0).GetComponent<Text> ().text = min.ToString () + ":" + sec.ToString ("00");
                 _GO.transform.GetChild (1).GetChild (1).GetComponent<Text> ().text = PlayerPrefs.GetInt ("score").ToString ();
                 _TSI.SetActive (false);
                 if (PlayerPrefs.GetInt ("ACU") == 0) {

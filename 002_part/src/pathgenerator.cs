@@ -131,20 +131,29 @@ public class pathgenerator : MonoBehaviour {
 				random_path_activate();
 			}
 			
-			// A slot more than 50 units behind the train has its desert object moved 163.953 (3 ×
-			// 54.651) forward. The else-if chain moves at most one slot per trigger.
+			// A slot more than 50 units behind the train has all four of its theme objects moved
+			// 163.953 (3 × 54.651) forward. The else-if chain moves at most one slot per trigger.
 			if(sea_1.transform.position.z < GameObject.FindGameObjectWithTag("Train").transform.position.z - 50)
 			{
+				sea_1.transform.Translate(0f,0f,163.953f);
+				hill_1.transform.Translate(0f,0f,163.953f);
+				snow_1.transform.Translate(0f,0f,163.953f);
 				desert_1.transform.Translate(0f,0f,163.953f);
 			}
 
 			else if(sea_11.transform.position.z < GameObject.FindGameObjectWithTag("Train").transform.position.z - 50)
 			{
+				sea_11.transform.Translate(0f,0f,163.953f);
+				hill_11.transform.Translate(0f,0f,163.953f);
+				snow_11.transform.Translate(0f,0f,163.953f);
 				desert_11.transform.Translate(0f,0f,163.953f);
 			}
 
 			else if(sea_111.transform.position.z < GameObject.FindGameObjectWithTag("Train").transform.position.z - 50)
 			{
+				sea_111.transform.Translate(0f,0f,163.953f);
+				hill_111.transform.Translate(0f,0f,163.953f);
+				snow_111.transform.Translate(0f,0f,163.953f);
 				desert_111.transform.Translate(0f,0f,163.953f);
 			}
 
