@@ -27,9 +27,10 @@ public static class Program
 	/// <summary>Waits for the scene that replaces the one holding this object.</summary>
 	static void NextScene(Component old)
 	{
+		float asked = Time.time;
 		Until(() => !Object.FindObjectsOfType<Component>().Contains(old));
 		Scenes.Step();
-		Say("scene loaded");
+		Say($"scene loaded, {Time.time - asked:F2} s after it was asked for");
 	}
 
 	/// <summary>The player steers to the lane of the coins ahead, and clicks the hurdles ahead or steers into them.</summary>
@@ -99,11 +100,11 @@ public static class Program
 		var lookTar = Find<LookTar>();
 		Sound(Find<SoundManager>().SoundOn, Find<SoundManager>().SoundOff);
 		ui.Race_Down();
-		Until(() => Speed >= 40);
+		Until(() => Speed >= 100);
 		ui.Race_Up();
 		Say($"Race_Down/Up: speed {Speed}, car at {head.position}");
-		Say($"brief typed: \"{Find<TickerText>().breff.text}\", TargetsRemaining {PlayerPrefs.GetInt("TargetsRemaining")}");
-		Scenes.Step(50);
+		Scenes.Step(60);
+		Say($"brief typed: \"{Find<TickerText>().breff.text}\", TargetsRemaining {PlayerPrefs.GetInt("TargetsRemaining")}, timer {Find<Timer>().timetext.text}");
 		Say($"help ticker typed: \"{help.transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text}\"");
 		ui.Switch_Lane_To_Right();
 		Scenes.Step(30);
@@ -130,21 +131,29 @@ public static class Program
 		Scenes.Step();
 		Say($"Resume: panel {ui._Paused.activeSelf}, timeScale {Time.timeScale}, car moved {head.position.z > paused.z}");
 
+		var firstCoin = Named("coins").GetChild(0);
+		Until(() => firstCoin.gameObject.activeSelf, () => Drive(true));
+		Say($"coins laid from {firstCoin.position} on");
 		Until(() => PlayerPrefs.GetInt("coins") > 0, () => Drive(true));
-		Until(() => !Named("coins").Cast<Transform>().Any(c => c.gameObject.activeSelf), () => Drive(true));
+		Until(() => !Named("coins").Cast<Transform>().Any(c => c.gameObject.activeSelf && c.position.z > head.position.z), () => Drive(true));
 		Say($"coins collected: {PlayerPrefs.GetInt("coins")}, HUD coins {ui._coins.text}, hurdles {ui._hurdles.text}");
+		ui.Brake_Value_ON();
+		Until(() => Speed <= 20);
+		ui.Brake_Value_OFF();
+		Say($"Brake_Value_ON/OFF before the station: speed {Speed}");
 
 		Until(() => help.GetComponent<Animation>().IsPlaying("helpani"), () => Drive(true));
 		Say($"Trainer (1) at the station: camera target plays camanima2 {autoCam.Target.GetComponent<Animation>().IsPlaying("camanima2")}, help ticker plays helpani");
 		Until(() => ui._cam_Mode == 3, () => Drive(true));
 		Say($"Trainer (6) at the station: close view, mode {ui._cam_Mode}, rig at {autoCam.transform.position}");
-		var passengers = Object.FindObjectsOfType<PeopleControl>()[0].transform;
+		var passengers = Object.FindObjectsOfType<PeopleControl>().OrderBy(p => Math.Abs(p.transform.position.z - head.position.z)).First().transform;
 		ui.Brake_Down();
 		Until(() => Speed == 0);
 		ui.Brake_Up();
 		Scenes.Step();
 		Say($"Brake_Down/Up: speed {Speed}, car at {head.position}, passengers play walk {passengers.GetChild(0).GetChild(0).GetComponent<Animation>().IsPlaying("walk")}");
 		Until(() => !passengers.Cast<Transform>().Any(p => p.GetChild(0).gameObject.activeSelf));
+		Scenes.Step();
 		Say($"passengers on board: score {PlayerPrefs.GetInt("score")}, HUD score {ui._score.text}");
 		ui.Race_Down();
 		Until(() => ui._GO.activeSelf);

@@ -14,8 +14,8 @@ using UnityStandardAssets.ImageEffects;
 public static class Scenes
 {
 	/// <summary>Waypoints per path, one unit apart along z; the lanes lie at x -2 (left) and 2 (right).</summary>
-	public const int PathLength = 2000;
-	public static readonly float[] Stations = { 900, 1700 };
+	public const int PathLength = 3000;
+	public static readonly float[] Stations = { 2200, 2700 };
 	static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
 	public static void Register()
