@@ -47,8 +47,9 @@ public static class Scenes
 		{
 			if (body.useGravity) body.transform.position = body.transform.position - new Vector3(0, 9.81f * Time.deltaTime, 0);
 			var a = body.GetComponent<BoxCollider>();
+			if (!boxes.Contains(a)) continue;
 			foreach (var b in boxes)
-				if (boxes.Contains(a) && b.GetComponent<Rigidbody>() == null && Meet(a, b)) now.Add((a, b));
+				if (b.GetComponent<Rigidbody>() == null && Meet(a, b)) now.Add((a, b));
 		}
 		foreach (var (a, b) in now.Except(touching)) Message(a, b, "Enter");
 		foreach (var (a, b) in touching.Except(now).Where(p => boxes.Contains(p.Item1) && boxes.Contains(p.Item2)))
