@@ -246,16 +246,19 @@ public class JobTests : Play
 		Assert.True(Find<pathgenerator>().hill_1.activeSelf && !Find<pathgenerator>().desert_1.activeSelf);
 		PlayerPrefs.DeleteAll();
 		Level();
+		Assert.True(Find<pathgenerator>().desert_1.activeSelf && !Find<pathgenerator>().sea_1.activeSelf);
+		PlayerPrefs.SetInt("random", 1);
+		Level();
 		NoHurdles();
 		var scenery = Find<pathgenerator>();
-		Assert.True(scenery.desert_1.activeSelf && !scenery.sea_1.activeSelf);
 		PlayerPrefs.SetFloat("speed", 100);
 		Until(() => scenery.transform.position.z > 230, 300);
-		var slots = new[] { (scenery.sea_1, scenery.desert_1, 6), (scenery.sea_11, scenery.desert_11, 4), (scenery.sea_111, scenery.desert_111, 5) };
-		foreach (var (sea, desert, slot) in slots)
+		var slots = new[] { (scenery.sea_1, scenery.hill_1, scenery.snow_1, scenery.desert_1, 6), (scenery.sea_11, scenery.hill_11, scenery.snow_11, scenery.desert_11, 4), (scenery.sea_111, scenery.hill_111, scenery.snow_111, scenery.desert_111, 5) };
+		foreach (var (sea, hill, snow, desert, slot) in slots)
 		{
 			Assert.Equal(54.651f * slot, desert.transform.position.z, 1);
 			Assert.Equal(desert.transform.position.z, sea.transform.position.z);
+			Assert.Equal(1, new[] { sea, hill, snow, desert }.Count(g => g.activeSelf));
 		}
 	}
 

@@ -60,10 +60,15 @@ public class RuleTests : Play
 		Seconds(0.2f);
 		Assert.NotSame(ui, ui = Find<UIManager>());
 		PlayerPrefs.SetInt("UnlockedLevel", 15);
+		PlayerPrefs.SetInt("CurentLevels", 14);
+		ui.GameOver_Next();
+		Scenes.Step();
+		Assert.NotSame(ui, ui = Find<UIManager>());
+		Assert.Equal(15, PlayerPrefs.GetInt("CurentLevels"));
 		ui.GameOver_Next();
 		Scenes.Step();
 		Assert.Same(ui, Find<UIManager>());
-		Assert.Equal(4, PlayerPrefs.GetInt("CurentLevels"));
+		Assert.Equal(15, PlayerPrefs.GetInt("CurentLevels"));
 		ui.Menu();
 		Scenes.Step();
 		Assert.Equal("Menu", Application.loadedLevelName);

@@ -248,7 +248,7 @@ public class PathFollower : MonoBehaviour
         if (move) {
             // Forward motion uses the speed stored in PlayerPrefs, which UIManager raises and
             // lowers every FixedUpdate.
-            transform.Translate (0, 0, PlayerPrefs.GetFloat ("speed") * Time.smoothDeltaTime);
+            transform.Translate (0, 0, PlayerPrefs.GetFloat ("speed") * Time.deltaTime);
             rotation = Quaternion.LookRotation (temp - transform.position);
             // A Slerp factor of 15 is clamped to 1, so the train faces its target at once.
             transform.rotation = Quaternion.Slerp (transform.rotation, rotation, 15);

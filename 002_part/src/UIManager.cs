@@ -86,8 +86,8 @@ public class UIManager : MonoBehaviour
 
     public void GameOver_Next ()
     {
-        // Level 15 is the last one, so Next does nothing once UnlockedLevel reaches it.
-        if (PlayerPrefs.GetInt ("UnlockedLevel") < 15) {
+        // Level 15 is the last one, so Next does nothing once the current level reaches it.
+        if (PlayerPrefs.GetInt ("CurentLevels") < 15) {
             _Loading.SetActive (true);
             PlayerPrefs.SetInt ("CurentLevels", PlayerPrefs.GetInt ("CurentLevels") + 1);
             Application.LoadLevel ("Level1");

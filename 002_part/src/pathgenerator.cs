@@ -28,7 +28,7 @@ public class pathgenerator : MonoBehaviour {
 	// Use this for initialization
 	void Start (){
 		// Because desert is set to 1 before the checks below, desert is the fallback theme when
-		// sea, hill and snow are not 1.
+		// sea, hill, snow and random are not 1.
 		PlayerPrefs.SetInt("desert",1);
 		// The reroll every sixth trigger counts from zero in each run.
 		PlayerPrefs.SetInt("trigcounter",0);
@@ -64,7 +64,7 @@ public class pathgenerator : MonoBehaviour {
 			snow_11.SetActive(true);
 			snow_111.SetActive(true);
 		}
-		else if(PlayerPrefs.GetInt("desert") == 1){
+		else if(PlayerPrefs.GetInt("desert") == 1 && PlayerPrefs.GetInt("random") != 1){
 			desert_1.SetActive(true);
 			desert_11.SetActive(true);
 			desert_111.SetActive(true);
