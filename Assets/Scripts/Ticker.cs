@@ -5,13 +5,13 @@ public class Ticker : MonoBehaviour
 {
 
 	string brief;
-	char[] tempo;
+	char[] allBrief;
 	int count=-1;
 
 	void Start ()
 	{
 		brief = transform.GetChild (0).GetComponent<Text> ().text;
-		tempo = brief.ToCharArray ();
+		allBrief = brief.ToCharArray ();
 		transform.GetChild (0).GetComponent<Text> ().text = string.Empty;
 		// Starts after one second and adds a character every 0.02 s, so 100 characters take 2 s.
 		InvokeRepeating ("printBrief", 1, 0.02f);
@@ -20,7 +20,7 @@ public class Ticker : MonoBehaviour
 	void printBrief(){
 		count++;
 		if (count < brief.Length) {
-			transform.GetChild (0).GetComponent<Text> ().text += tempo [count];
+			transform.GetChild (0).GetComponent<Text> ().text += allBrief [count];
 		} else {
 			CancelInvoke ();
 		}

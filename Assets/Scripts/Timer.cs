@@ -34,11 +34,11 @@ public class Timer : MonoBehaviour
 	}
 	void Timeup(){
 		
-		GameObject ughh = GameObject.Find("UIController");
-		GameObject spino = GameObject.Find("Main Camera");
-		StartCoroutine(surv1());		
+		GameObject uiController = GameObject.Find("UIController");
+		GameObject mainCamera = GameObject.Find("Main Camera");
+		StartCoroutine(Timeup_wait());		
 	}
-	IEnumerator surv1(){
+	IEnumerator Timeup_wait(){
 		yield return new WaitForSeconds(3.0f);
 		GameObject.Find("MapCamera").SetActive(false);
 		// The count persists between sessions, and the third game over resets it to 0.
