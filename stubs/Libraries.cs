@@ -1,6 +1,6 @@
 // Stand-ins for the outside code the scripts call besides the engine, each plain:
-// Unity's UI (Text, Button), Unity's Standard Assets (AutoCam, Grayscale), the UnityScript runtime
-// (RuntimeServices) and the ad service (AdMediator), which only says that an ad would show.
+// Unity's UI (Text, Button), Unity's Standard Assets (AutoCam, Grayscale) and the ad service
+// (AdMediator), which only says that an ad would show.
 using System;
 using UnityEngine;
 
@@ -18,14 +18,6 @@ namespace UnityStandardAssets.Cameras
 namespace UnityStandardAssets.ImageEffects
 {
 	public class Grayscale : MonoBehaviour { }
-}
-
-namespace Boo.Lang.Runtime
-{
-	public static class RuntimeServices
-	{
-		public static string op_Addition(string text, char c) => text + c;
-	}
 }
 
 public static class AdMediator

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 [System.Serializable]
 [AddComponentMenu("Camera-Control/TickerText")]
@@ -48,7 +47,7 @@ public class TickerText : MonoBehaviour
 		// This also plays on the final call, where the Stop below cuts it off.
 		GetComponent<AudioSource>().PlayOneShot(adio);
 		if(count < brief.Length)
-		breff.text = RuntimeServices.op_Addition(breff.text, brief[count]);
+		breff.text += brief[count];
 		else
 		{
 			CancelInvoke();
