@@ -235,9 +235,9 @@ public class UIManager : MonoBehaviour
         if (!_goBlock) {
             _GO.SetActive (true);
             // Elapsed time is split for display; 125 seconds shows as "2:05".
-            int _temp = (int)Time.timeSinceLevelLoad;
-            int min = (_temp / 60);
-            int sec = _temp % 60;
+            int elapsed = (int)Time.timeSinceLevelLoad;
+            int min = (elapsed / 60);
+            int sec = elapsed % 60;
             
             if (PlayerPrefs.GetInt ("GameOver_Condition") == 1) {
                 AdMediator.showInterstitial();
